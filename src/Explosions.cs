@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays an explosion animation and destroys itself on its cleanup frame event.
+/// </summary>
+public class Explosions : MonoBehaviour {
+
+	tk2dAnimatedSprite Shooter2dSpriteScript; // 2D sprite script
+
+	// Use this for initialization
+	void Start () {
+		Shooter2dSpriteScript = GetComponent<tk2dAnimatedSprite>();
+		Shooter2dSpriteScript.animationEventDelegate += ExplosionEvenHandler;
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+
+	void ExplosionEvenHandler(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum)
+	{
+		if (frame.eventInfo == "cleanupexplosion")
+		{
+			// Unsubscribes before destroying so the sprite holds no handler for the destroyed
+			// object.
+			Shooter2dSpriteScript.animationEventDelegate -= ExplosionEvenHandler;
+
+			Destroy(this.gameObject);
+		}
+	}
+}
