@@ -25,7 +25,7 @@ public class EnemyCarapassDog : EnemyScript
 		// dealing a second hit.
 		int iArrowInstanceID = arrowObject.GetInstanceID();
 		
-		if(hitableRegionType == HitableRegion.RegionType.EnemyRegion && iLastInstanceIDArrowHitZone != iArrowInstanceID)
+		if(hitableRegionType == HitableRegion.RegionType.VulnerableRegion && iLastInstanceIDArrowHitZone != iArrowInstanceID)
 		{
 			arrowObject.GetComponent<arrow>().HitEnemi(this.gameObject);
 		}

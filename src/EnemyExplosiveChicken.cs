@@ -4,11 +4,21 @@ public class EnemyExplosiveChicken : EnemyScript
 {
 	private arrow chickenDynamite;
 
+	void Awake()
+	{
+		// The dynamite is the arrow the chicken carries among its children.
+		chickenDynamite = GetComponentInChildren<arrow>();
+	}
+
 	/// <summary>
-	/// Dying only sets off the dynamite when one is held; the base death handling is not called.
+	/// Dies as every enemy does, once, then sets off the dynamite when one is held; the blast
+	/// reaching the chicken finds it dead already.
 	/// </summary>
 	public override void mf_HandleEnemyDeath(bool bKilledByPlayer = true, arrow hittingArrow = null)
 	{
+		if (mf_GetEnemyState() == EnemyStates.Dead)
+			return;
+		base.mf_HandleEnemyDeath(bKilledByPlayer, hittingArrow);
 		if( chickenDynamite != null )
 		{
 			chickenDynamite.mf_DetonateAreaOfEffect(true);

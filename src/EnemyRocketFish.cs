@@ -16,7 +16,9 @@ public class EnemyRocketFish : EnemyScript
 			
 			if( MorphEnemy != null )
 			{
-				GameObject.Instantiate(MorphEnemy, transform.position, transform.rotation );
+				// Initialised as every spawned enemy is, before its first Update.
+				EnemyScript morphedEnemy = ((GameObject)GameObject.Instantiate(MorphEnemy, transform.position, transform.rotation )).GetComponent<EnemyScript>();
+				morphedEnemy.mf_InitializeEnemy(0f, morphedEnemy.fWalkMovementSpeed);
 			}
 		}
 		else

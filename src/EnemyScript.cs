@@ -293,8 +293,8 @@ public class EnemyScript : MonoBehaviour {
 	private IEnumerator BackToNormalSpeed(float fPreviousSpeed, float fLastingTime)
 	{
 		yield return new WaitForSeconds(fLastingTime);
-		// Restores walk speed rather than the saved previous speed.
-		mv_fMovementSpeed = fWalkMovementSpeed;
+		// Restores the speed saved before the change.
+		mv_fMovementSpeed = fPreviousSpeed;
         UpdateDirectionValue();
 	}
 
@@ -436,33 +436,6 @@ public class EnemyScript : MonoBehaviour {
 		mv_bReachedNextNode = false;
 	}
 
-	/// <summary>
-	/// Same handling as the arrow overload but without the sound, effect clip or hit colour.
-	/// </summary>
-	public bool DealDamage(int iDamageDealt, arrowFinal.ArrowDamageEffect arrowDamageType, bool bTransfersEffect, arrowFinal hittingArrow)
-	{
-		iHitPoints -= iDamageDealt;
-
-		if (bTransfersEffect)
-		{
-			damageEffect.active = true;
-			StartCoroutine(EndEffectDuration());
-		}
-
-		// A transferring hit never kills immediately; death is checked when the effect ends.
-		if (!bTransfersEffect && iHitPoints <= 0)
-		{ //0 hp, destroy enemy
-            mf_HandleEnemyDeath(true);
-		}
-
-		else if (bChangesStateWhenHit)
-		{
-			mf_CheckHitpointForStateChange();
-		}
-
-		return true;
-	}
-
 	private void mf_SlowdownTime(float fTimeScale)
 	{
 		Time.timeScale = fTimeScale;
@@ -503,6 +476,7 @@ public class EnemyScript : MonoBehaviour {
 		{
             if (DieExplosionObject != null)
 			{
+				Instantiate(DieExplosionObject, transform.position, Quaternion.identity);
             }
 
 			// Bonuses are not spawned once the player is dead.
@@ -694,6 +668,7 @@ public class EnemyScript : MonoBehaviour {
 
 			if (enemyNearest)
 			{
+				mf_InstantiateArcEffectTransffer(enemyNearest);
 				enemyNearest.DealDamage(1, arrow.ArrowDamageEffect.ElectricDamage, true);
 				return true;
 			}

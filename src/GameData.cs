@@ -222,6 +222,7 @@ public class GameData : MonoBehaviour {
 	}
 	
 	public void FailedToReceiveAdBanner(string message) {
+		StartCoroutine("RetryFetchAd");
 	}
 	
 	IEnumerator RetryFetchAd() {

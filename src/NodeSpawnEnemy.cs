@@ -26,6 +26,8 @@ public class NodeSpawnEnemy : NodeLevelSpawnerScript {
 		// Every spawn raises the enemy count by one; the wait node relies on that count reaching
 		// zero.
 		enemySpawned = (GameObject)Instantiate(EnemyToSpawn);
+		EnemyScript enemyScript = enemySpawned.GetComponent<EnemyScript>();
+		enemyScript.mf_InitializeEnemy(0f, enemyScript.fWalkMovementSpeed);
 		
 		mv_globGameManager.mf_AddNumberOfEnemies(1);
 		

@@ -23,7 +23,8 @@ public class TestLevelOne : MonoBehaviour {
 		// At most one enemy spawns per frame, so entries due at the same moment come out on
 		// following frames.
 		if(iCurrentIDSpawned < iIndexOfObjectsToSpawn.Length && (Time.time - mv_fTimeSinceStarted) > fListOfTimeToSpawn[iCurrentIDSpawned]) {
-			Instantiate(listOfAllEnemies[iIndexOfObjectsToSpawn[iCurrentIDSpawned]]);
+			EnemyScript enemyScript = ((GameObject)Instantiate(listOfAllEnemies[iIndexOfObjectsToSpawn[iCurrentIDSpawned]])).GetComponent<EnemyScript>();
+			enemyScript.mf_InitializeEnemy(0f, enemyScript.fWalkMovementSpeed);
 			iCurrentIDSpawned++;
 		}
 	}

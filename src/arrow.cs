@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-public class arrowFinal : MonoBehaviour {
+public class arrow : MonoBehaviour {
 
 	public enum ArrowDamageEffect {
 		StandardDamage,
@@ -200,13 +200,18 @@ public class arrowFinal : MonoBehaviour {
 		if (!bIsInactive) {
 			if (other.tag == strTagHittableByArrow) {
 				if (!bIsAreaOfEffect) {//normal hit
-					HitEnemi(other.gameObject);
+					// An enemy with hitable zones is hit only through its HitableRegion zones.
+					if (!other.GetComponent<EnemyScript>().mf_HasHitableZones())
+						HitEnemi(other.gameObject);
 				}
 				else{//Area of effect arrow
 					mf_DetonateAreaOfEffect();
 				}
 
 			}
+		}
+		if (other.tag == "EnemyWeapon") {
+			other.SendMessage("mf_HitByArrow", this, SendMessageOptions.DontRequireReceiver);
 		}
 		if (other.tag == "Ground") {
 			ActivatePath();
@@ -215,7 +220,7 @@ public class arrowFinal : MonoBehaviour {
 
 	//Activates the effect on a single enemy. Returns true if the effect was dealt
 	//Returns false if the arrow power is exhausted.
-	bool HitEnemi(GameObject enemy){
+	public bool HitEnemi(GameObject enemy){
 
 		EnemyScript scriptEnemyHit = enemy.GetComponent<EnemyScript>();
 		bool bEffectWasDealt = scriptEnemyHit.DealDamage(iDamageValue, DamageEffect, bTransfersEffect,this);
@@ -385,7 +390,7 @@ public class arrowFinal : MonoBehaviour {
 	/// <summary>
 	/// Damages every enemy strictly inside fAreaOfEffectDistance, then removes the arrow.
 	/// </summary>
-	void mf_DetonateAreaOfEffect() {
+	public void mf_DetonateAreaOfEffect(bool bDetonatedByCarrier = false) {
 		List<GameObject> listOfGameObjectsInArea = GetListClosestTaggedObject(fAreaOfEffectDistance);
 		foreach(GameObject go in listOfGameObjectsInArea) {
 			EnemyScript enemyScript = go.GetComponent<EnemyScript>();
@@ -394,6 +399,16 @@ public class arrowFinal : MonoBehaviour {
 		
 		TriggerArrowExplosionAnimation();
 		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// An enemy entering the transmission zone is hit while the arrow transfers its effect and can
+	/// still hit.
+	/// </summary>
+	public void EnemyInsideTransmissionEffectZone(GameObject enemy) {
+		if (bTransfersEffect && iCanHitNumberOfEnemies > 0) {
+			HitEnemi(enemy);
+		}
 	}
 
 	Transform mf_ScanForSeekerTarget() {
