@@ -1,6 +1,6 @@
 // The host's part: starts the game at "MenuTest" and runs the frame loop on typed commands, one a
 // line: wait S, tap X Y, down X Y, up X Y (screen pixels, or an object's name for its screen
-// point), key escape, look, quit (also at the end of input).
+// point), key escape, look, report TEXT, signin STATE, quit (also at the end of input).
 using System;
 using System.Globalization;
 using System.Text;
@@ -67,6 +67,12 @@ public static class Program
 					strLook.AppendLine("  " + gameobj.name + " [" + gameobj.tag + "] " + gameobj.transform.position + (renderer != null && !renderer.enabled ? " hidden" : ""));
 				}
 				return strLook + mf_Status();
+			case "report":
+				Leaderboards.ReportScore(string.Join(" ", strWords, 1, strWords.Length - 1));
+				return "";
+			case "signin":
+				GameObject.FindGameObjectWithTag("GameData").GetComponent<GameData>().PlayerSignInStatus(strWords[1]);
+				return "";
 			case "quit":
 				Application.Quit();
 				return "quit" + Environment.NewLine;

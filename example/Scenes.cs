@@ -198,6 +198,7 @@ public static class Scenes
 		for (int i = 0; i < 7; ++i)
 		{
 			GameObject gameobjCloud = mf_Object("Cloud" + i, null, new Vector3(-15f + 5f * i, 3f + 0.2f * i, 4f));
+			gameobjCloud.transform.Rotate(0f, 180f, 0f);	// turned: the negative speeds carry it right, to the wrap edge
 			gameobjCloud.AddComponent<Renderer>();
 			cloudSpawner.listOfClouds[i] = gameobjCloud.AddComponent<tk2dSprite>();
 		}
