@@ -64,7 +64,8 @@ public static class Program
 					if (!gameobj.activeInHierarchy)
 						continue;
 					Renderer renderer = gameobj.GetComponent<Renderer>();
-					strLook.AppendLine("  " + gameobj.name + " [" + gameobj.tag + "] " + gameobj.transform.position + (renderer != null && !renderer.enabled ? " hidden" : ""));
+					TextMesh textMesh = gameobj.GetComponent<TextMesh>();
+					strLook.AppendLine("  " + gameobj.name + " [" + gameobj.tag + "] " + gameobj.transform.position + (renderer != null && !renderer.enabled ? " hidden" : "") + (textMesh != null ? " \"" + textMesh.text + "\"" : ""));
 				}
 				return strLook + mf_Status();
 			case "quit":

@@ -404,7 +404,7 @@ public static class Scenes
 		GameObject gameobjRock = mf_Object("Rock", "EnemyWeapon", new Vector3(0f, -0.6f, 0f), bird.gameObject);
 		mf_Sphere(gameobjRock, 0.3f);
 		mf_Body(gameobjRock, 1f, false);
-		gameobjRock.AddComponent<Renderer>();
+		mf_Sprite(gameobjRock, mf_Clip("Crash", false, ""));
 		gameobjRock.AddComponent<Rock>().mv_pivotPoint = mf_Object("RockPivot", null, new Vector3(0f, -0.2f, 0f), bird.gameObject);
 		bird.mv_BirdRock = gameobjRock;
 		enemies["YellowBird"] = bird.gameObject;
