@@ -376,7 +376,8 @@ public static class Scenes
 		enemies["CarapassDog"] = dog.gameObject;
 
 		EnemyGangsterRabbit rabbit = mf_Enemy<EnemyGangsterRabbit>("GangsterRabbit", 0.5f, 1, 1, gameobjArc);
-		rabbit.animationComponent.clips[1] = mf_Clip("Attack", false, "", "spawnenemybullet");
+		rabbit.animationComponent.clips[0] = mf_Clip("Walk", true, "allowmovement", "");
+		rabbit.animationComponent.clips[1] = mf_Clip("Attack", false, "forbidmovement", "spawnenemybullet");
 		rabbit.iNumberOfAttacksInARow = 3;
 		rabbit.bulletObject = mf_Bomb();
 		rabbit.transBulletSpawnPoint = mf_Object("BulletSpawnPoint", null, new Vector3(-0.7f, 0f, 0f), rabbit.gameObject).transform;
@@ -470,14 +471,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The gangster rabbit's shot: a bomb flying left whose blast grows on its explosion frames.
+	/// The gangster rabbit's shot: a bomb flying at the player, whose blast grows on its explosion frames.
 	/// </summary>
 	static GameObject mf_Bomb()
 	{
 		GameObject gameobj = mf_Object("Bomb", "EnemyWeapon", Vector3.zero);
 		mf_Sprite(gameobj, mf_Clip("Fly", true, ""));
 		mf_Sphere(gameobj, 0.3f);
-		mf_Body(gameobj, 1f, false).velocity = new Vector3(-8f, 0f, 0f);
+		mf_Body(gameobj, 1f, false).velocity = new Vector3(-8f, -2.7f, 0f);
 		Bomb bomb = gameobj.AddComponent<Bomb>();
 		bomb.bombEffect = mf_Object("BombEffect", "ExplosionAreaOfEffect", Vector3.zero, gameobj);
 		mf_Sprite(bomb.bombEffect, mf_Clip("Explode", false, "ExplodeFrame0", "ExplodeFrame2", "ExplodeFrame3", "ExplodeFrame4", "ExplodeFrame5", "ExplodeFrame6", "ExplosionDissipates", "ExplosionEnded"),

@@ -79,7 +79,7 @@ public class EnemyBull : EnemyScript
 	
 	void OnTriggerExit( Collider other)
 	{
-		if( other.tag == strTagPlayer )
+		if( other.tag == strTagPlayer && bIsTramplingPlayer )
 		{
 			mv_PlayerHit.DecrementTramplingEnemyCount();
 			bIsTramplingPlayer = false;
@@ -88,8 +88,8 @@ public class EnemyBull : EnemyScript
 
     public override void mf_HandleEnemyDeath(bool bKilledByPlayer = true, arrow hittingArrow = null)
 	{
-		// Without this, dying inside the player's trigger would leave the trampling count one too
-		// high, because no exit event follows.
+		// Uncounts a death inside the player's trigger; the exit as the body falls out then finds
+		// the flag cleared.
 		if(bIsTramplingPlayer == true)
 		{
 			mv_PlayerHit.DecrementTramplingEnemyCount();

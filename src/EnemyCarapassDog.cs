@@ -79,7 +79,7 @@ public class EnemyCarapassDog : EnemyScript
 	
 	void OnTriggerExit( Collider other)
 	{
-		if(other.tag == strTagPlayer)
+		if(other.tag == strTagPlayer && bIsTramplingPlayer)
 		{
 			mv_PlayerHit = other.gameObject.GetComponent<Shoot>();
 			mv_PlayerHit.DecrementTramplingEnemyCount();
