@@ -135,9 +135,15 @@ public static class Scenes
 
 		GameObject gameobjStartPanel = mf_Object("StartPanel", "GUI", new Vector3(0f, 2.2f, 0f));
 		gameobjStartPanel.AddComponent<GUIMovement>();
-		mf_Button("Play", new Vector3(0f, -1f, 0f), "mf_Activate", gameobjStartPanel);
-		mf_Button("NextPage", new Vector3(6f, -4f, 0f), "mf_TransitionRight", gameobjCamera);
-		mf_Button("PreviousPage", new Vector3(13f, -4f, 0f), "mf_TransitionLeft", gameobjCamera);
+		// The rest of the finger toolbox: a long press on Play, a release on NextPage, a finger down
+		// on PreviousPage send their button's message too; the marker follows the finger.
+		TBTap tap = mf_Button("Play", new Vector3(0f, -1f, 0f), "mf_Activate", gameobjStartPanel);
+		tap.gameObject.AddComponent<TBLongPress>().message = tap.message;
+		tap = mf_Button("NextPage", new Vector3(6f, -4f, 0f), "mf_TransitionRight", gameobjCamera);
+		tap.gameObject.AddComponent<TBFingerUp>().message = tap.message;
+		tap = mf_Button("PreviousPage", new Vector3(13f, -4f, 0f), "mf_TransitionLeft", gameobjCamera);
+		tap.gameObject.AddComponent<TBFingerDown>().message = tap.message;
+		mf_Object("FingerMarker", null, Vector3.zero).AddComponent<MoveToFinger>();
 	}
 
 	static void mf_BuildGame(string strLevel)
