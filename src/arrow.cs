@@ -89,8 +89,9 @@ public class arrow : MonoBehaviour {
 	}
 	
 	void Update () {
-		// Becomes active once fInactivityDurationAtStart seconds have passed since Start.
-		if (bIsInactive && Time.time-fTimeWhenArrowWasCreated > fInactivityDurationAtStart) {
+		// Becomes active once fInactivityDurationAtStart seconds have passed since Start; a proximity
+		// arrow made inactive by its last hit stays inactive.
+		if (bIsInactive && iCanHitNumberOfEnemies > 0 && Time.time-fTimeWhenArrowWasCreated > fInactivityDurationAtStart) {
 				//activate weapon
 			if (!bAlreadyPlayedAnimation && bPlayAnimationWhenBecomingActive) {
 				animationComponent.Play(strActivationAnimation);
@@ -245,7 +246,8 @@ public class arrow : MonoBehaviour {
 			else {
 				if (iCanHitNumberOfEnemies == 0) {
 					TriggerArrowExplosionAnimation();
-					Destroy(gameobjectPath);
+					if (bUsingWaypointPath)
+						Destroy(gameobjectPath);
 					Destroy(gameObject);
 				}
 			}

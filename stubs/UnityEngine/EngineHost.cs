@@ -133,6 +133,7 @@ namespace UnityEngine
 				if (mb.mv_bStarted && mf_IsLive(mb))
 					mf_Invoke(mb, "Update", s_aNoArgs);
 			mf_RunCoroutines();
+			mf_ProcessDestroys();	// as in Unity, what Update destroyed is gone before the physics step
 			Physics.mf_Step(s_fDeltaTime);
 			mf_ProcessDestroys();
 			if (s_strPendingLevel != null)
