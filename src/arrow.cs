@@ -246,8 +246,7 @@ public class arrow : MonoBehaviour {
 			else {
 				if (iCanHitNumberOfEnemies == 0) {
 					TriggerArrowExplosionAnimation();
-					if (bUsingWaypointPath)
-						Destroy(gameobjectPath);
+					Destroy(gameobjectPath);
 					Destroy(gameObject);
 				}
 			}

@@ -42,6 +42,12 @@ namespace UnityEngine
 		{
 			if (mf_IsNull(obj) || obj.mv_bDestroyPending)
 				return;
+			GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
+			if (go != null && !go.mv_bInScene)
+			{
+				Debug.LogError("Destroying assets is not permitted: " + go.name);	// as Unity: a prefab stays
+				return;
+			}
 			obj.mv_bDestroyPending = true;
 			EngineHost.s_listPendingDestroy.Add(obj);
 		}
