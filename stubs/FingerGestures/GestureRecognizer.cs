@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class GestureRecognizer : MonoBehaviour
 {
-	public enum GestureState { Ready, Started, InProgress, Failed, Ended }
+	public enum GestureState { Ready, Started }
 
 	public event EventHandler<GestureRecognizer> OnStateChanged;
 
@@ -11,7 +11,6 @@ public class GestureRecognizer : MonoBehaviour
 
 	public GestureState State
 	{
-		get { return state; }
 		set
 		{
 			if (state == value)

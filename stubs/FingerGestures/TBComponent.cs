@@ -12,19 +12,9 @@ public class Message
 	public string methodName = "MethodToCall";
 	public GameObject target;
 
-	public Message()
-	{
-	}
-
 	public Message(string methodName)
 	{
 		this.methodName = methodName;
-	}
-
-	public Message(string methodName, bool enabled)
-	{
-		this.methodName = methodName;
-		this.enabled = enabled;
 	}
 }
 

@@ -13,12 +13,6 @@ namespace UnityEngine
 		public AddComponentMenuAttribute(string strMenuName) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
 	public class Object
 	{
 		internal static int s_iNextInstanceID;
@@ -87,8 +81,6 @@ namespace UnityEngine
 		readonly Transform mv_transform;
 		string mv_strTag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -104,7 +96,7 @@ namespace UnityEngine
 
 		public bool activeSelf { get { return mv_bActiveSelf; } }
 		public bool activeInHierarchy { get { return mv_bActiveSelf && (mv_transform.parent == null || mv_transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool active { set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -134,14 +126,6 @@ namespace UnityEngine
 				if (c is T)
 					return (T)(object)c;
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in mv_listComponents)
-				if (type.IsInstanceOfType(c))
-					return c;
-			return null;
 		}
 
 		public T GetComponentInChildren<T>()
@@ -189,20 +173,15 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string methodName) { EngineHost.mf_SendMessage(this, methodName, EngineHost.s_aNoArgs, true, false); }
 		public void SendMessage(string methodName, object value) { EngineHost.mf_SendMessage(this, methodName, new object[] { value }, true, false); }
 		public void SendMessage(string methodName, SendMessageOptions options) { EngineHost.mf_SendMessage(this, methodName, EngineHost.s_aNoArgs, options == SendMessageOptions.RequireReceiver, false); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineHost.mf_SendMessage(this, methodName, new object[] { value }, options == SendMessageOptions.RequireReceiver, false); }
-		public void BroadcastMessage(string methodName) { EngineHost.mf_SendMessage(this, methodName, EngineHost.s_aNoArgs, true, true); }
 		public void BroadcastMessage(string methodName, object parameter) { EngineHost.mf_SendMessage(this, methodName, new object[] { parameter }, true, true); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { EngineHost.mf_SendMessage(this, methodName, EngineHost.s_aNoArgs, options == SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { EngineHost.mf_SendMessage(this, methodName, new object[] { parameter }, options == SendMessageOptions.RequireReceiver, true); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class Component : Object
@@ -211,31 +190,21 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return mv_gameObject; } }
 		public Transform transform { get { return mv_gameObject.transform; } }
-		public string tag { get { return mv_gameObject.tag; } set { mv_gameObject.tag = value; } }
+		public string tag { get { return mv_gameObject.tag; } }
 		public override string name { get { return mv_gameObject.name; } set { mv_gameObject.name = value; } }
-		public bool CompareTag(string tag) { return mv_gameObject.CompareTag(tag); }
-		public bool active { get { return mv_gameObject.active; } set { mv_gameObject.active = value; } }
+		public bool active { set { mv_gameObject.active = value; } }
 
 		public T GetComponent<T>() { return mv_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return mv_gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return mv_gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return mv_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mv_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { mv_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { mv_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { mv_gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { mv_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { mv_gameObject.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, object parameter) { mv_gameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { mv_gameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mv_gameObject.BroadcastMessage(methodName, parameter, options); }
 
 		public Renderer renderer { get { return mv_gameObject.renderer; } }
 		public Rigidbody rigidbody { get { return mv_gameObject.rigidbody; } }
 		public Collider collider { get { return mv_gameObject.collider; } }
 		public AudioSource audio { get { return mv_gameObject.audio; } }
-		public Camera camera { get { return mv_gameObject.camera; } }
 	}
 
 	public class Behaviour : Component
@@ -264,10 +233,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.mf_StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return EngineHost.mf_StartCoroutine(this, methodName, EngineHost.s_aNoArgs); }
 		public Coroutine StartCoroutine(string methodName, object value) { return EngineHost.mf_StartCoroutine(this, methodName, new object[] { value }); }
-
-		/// <summary>Stops the coroutines of this behaviour started by that method name.</summary>
-		public void StopCoroutine(string methodName) { EngineHost.mf_StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { EngineHost.mf_StopCoroutines(this, null); }
 	}
 
 	public class YieldInstruction { }

@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static bool bQuit { get; private set; }
 		public static int iErrorCount { get; private set; }
 		public static int iRandomSeed { set { Random.s_rand = new System.Random(value); } }
-		public static string strPlayerPrefsPath { get { return PlayerPrefs.s_strPath; } set { PlayerPrefs.s_strPath = value; PlayerPrefs.s_dictValues = null; } }
+		public static string strPlayerPrefsPath { set { PlayerPrefs.s_strPath = value; PlayerPrefs.s_dictValues = null; } }
 
 		/// <summary>Start afresh: every object is dropped (OnDisable sent, then it equals null), scenes, input, time, flags and counts cleared.</summary>
 		public static void Reset()
@@ -80,8 +80,6 @@ namespace UnityEngine
 		{
 			return s_listScenes.FindIndex(delegate(KeyValuePair<string, Action> kv) { return kv.Key == strName; });
 		}
-
-		internal static string mf_SceneName(int iIndex) { return iIndex >= 0 && iIndex < s_listScenes.Count ? s_listScenes[iIndex].Key : null; }
 
 		/// <summary>Loads now: all but DontDestroyOnLoad objects go (OnDisable, no trigger exits), build() runs, then Awake/OnEnable of the new objects.</summary>
 		public static void LoadScene(string strName)
@@ -147,7 +145,6 @@ namespace UnityEngine
 			}
 			if (s_bQuitPending)
 				mf_Quit();
-			Input.mf_EndFrame();
 			s_bInFrame = false;
 		}
 

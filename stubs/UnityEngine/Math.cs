@@ -13,11 +13,6 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
@@ -25,16 +20,9 @@ namespace UnityEngine
 		public void Normalize() { this = normalized; }
 
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-		public static float Angle(Vector2 a, Vector2 b) { return Vector3.Angle(a, b); }
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float f) { return new Vector2(a.x * f, a.y * f); }
-		public static Vector2 operator *(float f, Vector2 a) { return new Vector2(a.x * f, a.y * f); }
 		public static Vector2 operator /(Vector2 a, float f) { return new Vector2(a.x / f, a.y / f); }
 		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -56,11 +44,8 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
@@ -70,7 +55,6 @@ namespace UnityEngine
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		/// <summary>Unsigned angle in degrees.</summary>
@@ -84,9 +68,7 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
-		public static Vector3 operator *(float f, Vector3 a) { return new Vector3(a.x * f, a.y * f, a.z * f); }
 		public static Vector3 operator /(Vector3 a, float f) { return new Vector3(a.x / f, a.y / f, a.z / f); }
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -120,36 +102,6 @@ namespace UnityEngine
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Rotation matrix R = Ry * Rx * Rz: m12 = -sin x, m02/m22 give y, m10/m11 give z.
-				float m12 = 2f * (y * z - w * x);
-				float fX, fY, fZ;
-				if (Math.Abs(m12) < 0.99999f)
-				{
-					fX = (float)Math.Asin(-m12);
-					fY = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					fZ = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				else
-				{
-					fX = m12 < 0f ? Mathf.PI / 2f : -Mathf.PI / 2f;
-					fY = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					fZ = 0f;
-				}
-				return new Vector3(mf_Wrap(fX * Mathf.Rad2Deg), mf_Wrap(fY * Mathf.Rad2Deg), mf_Wrap(fZ * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float mf_Wrap(float f)
-		{
-			f %= 360f;
-			return f < 0f ? f + 360f : f;
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -157,8 +109,6 @@ namespace UnityEngine
 				return identity;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{
@@ -225,21 +175,13 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float f, float fMin, float fMax) { return f < fMin ? fMin : (f > fMax ? fMax : f); }
-		public static int Clamp(int i, int iMin, int iMax) { return i < iMin ? iMin : (i > iMax ? iMax : i); }
-		public static float Clamp01(float f) { return Clamp(f, 0f, 1f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-		public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f); }
 	}
 
 	public static class Random
@@ -271,7 +213,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
@@ -297,10 +238,8 @@ namespace UnityEngine
 		Vector3 mv_vec3Direction;
 
 		public Vector3 origin;
-		public Vector3 direction { get { return mv_vec3Direction; } set { mv_vec3Direction = value.normalized; } }
+		public Vector3 direction { get { return mv_vec3Direction; } }
 
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; mv_vec3Direction = direction.normalized; }
-
-		public Vector3 GetPoint(float fDistance) { return origin + direction * fDistance; }
 	}
 }

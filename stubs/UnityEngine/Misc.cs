@@ -14,36 +14,24 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+	public enum KeyCode { Escape = 27 }
 
-	/// <summary>State fed by EngineHost.SetFinger / SetKey; Down and Up mean changed since the previous frame.</summary>
+	/// <summary>State fed by EngineHost.SetFinger / SetKey.</summary>
 	public static class Input
 	{
-		internal static bool s_bFinger, s_bFingerBefore;
+		internal static bool s_bFinger;
 		internal static Vector2 s_vec2Finger;
-		internal static HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>(), s_setKeysBefore = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>();
 
 		public static bool GetKey(KeyCode key) { return s_setKeys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_setKeys.Contains(key) && !s_setKeysBefore.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !s_setKeys.Contains(key) && s_setKeysBefore.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_bFinger; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_bFinger && !s_bFingerBefore; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_bFinger && s_bFingerBefore; }
 		public static Vector3 mousePosition { get { return s_vec2Finger; } }
-		public static int touchCount { get { return s_bFinger ? 1 : 0; } }
-
-		internal static void mf_EndFrame()
-		{
-			s_bFingerBefore = s_bFinger;
-			s_setKeysBefore = new HashSet<KeyCode>(s_setKeys);
-		}
 
 		internal static void mf_Reset()
 		{
-			s_bFinger = s_bFingerBefore = false;
+			s_bFinger = false;
 			s_vec2Finger = Vector2.zero;
 			s_setKeys.Clear();
-			s_setKeysBefore.Clear();
 		}
 	}
 
@@ -56,8 +44,7 @@ namespace UnityEngine
 	/// <summary>Orthographic: screen x, y map across 2 * orthographicSize (times aspect) along the camera's right and up; z is the distance along forward.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
-		public float orthographicSize { get; set; } = 5f;
+		public float orthographicSize { get; } = 5f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -133,12 +120,6 @@ namespace UnityEngine
 			mf_Values()[key] = value;
 			Save();
 		}
-		public static bool HasKey(string key) { return mf_Values().ContainsKey(key); }
-		public static void DeleteAll()
-		{
-			mf_Values().Clear();
-			Save();
-		}
 		public static void Save()
 		{
 			List<string> list = new List<string>();
@@ -148,7 +129,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
 	public static class Application
 	{
@@ -158,7 +139,6 @@ namespace UnityEngine
 
 		/// <summary>At the end of the frame.</summary>
 		public static void LoadLevel(string name) { EngineHost.s_strPendingLevel = name; }
-		public static void LoadLevel(int index) { EngineHost.s_strPendingLevel = EngineHost.mf_SceneName(index) ?? ("#" + index); }
 
 		/// <summary>OnApplicationQuit to every live behaviour, then EngineHost.bQuit (at the end of the frame when called in one).</summary>
 		public static void Quit()
@@ -172,7 +152,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
@@ -194,7 +173,7 @@ namespace UnityEngine
 			Texture tex;
 			return mv_dictTextures.TryGetValue(propertyName, out tex) ? tex : null;
 		}
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } }
 	}
 
 	/// <summary>Each renderer has its own material (a clone gets a copy).</summary>
@@ -203,7 +182,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material mv_material;
 
-		public Material material { get { return mv_material ?? (mv_material = new Material()); } set { mv_material = value; } }
+		public Material material { get { return mv_material ?? (mv_material = new Material()); } }
 
 		internal void mf_OwnMaterial()
 		{
@@ -223,7 +202,7 @@ namespace UnityEngine
 		public AudioClip(string name, float fLength) { this.name = name; length = fLength; }
 	}
 
-	/// <summary>isPlaying: after Play until the clip's length of scaled time has passed (forever with loop), or Stop.</summary>
+	/// <summary>isPlaying: after Play until the clip's length of scaled time has passed (forever with loop).</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
@@ -237,7 +216,6 @@ namespace UnityEngine
 			mv_bPlaying = true;
 			mv_dStartTime = EngineHost.s_dTime;
 		}
-		public void Stop() { mv_bPlaying = false; }
 		public bool isPlaying { get { return mv_bPlaying && clip != null && (loop || EngineHost.s_dTime - mv_dStartTime < clip.length); } }
 	}
 
@@ -246,7 +224,6 @@ namespace UnityEngine
 		bool mv_bPlaying;
 
 		public void Play() { mv_bPlaying = true; }
-		public void Stop() { mv_bPlaying = false; }
 		public bool isPlaying { get { return mv_bPlaying; } }
 	}
 }

@@ -7,10 +7,7 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
-		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8
 	}
 
 	public class Rigidbody : Component
@@ -18,7 +15,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 
 		/// <summary>One fixed step of the force: velocity += force / mass * Time.fixedDeltaTime.</summary>
@@ -63,9 +59,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -96,8 +89,6 @@ namespace UnityEngine
 					fBest = t;
 					bHit = true;
 					hitInfo.collider = c;
-					hitInfo.distance = t;
-					hitInfo.point = ray.GetPoint(t);
 				}
 			}
 			return bHit;
@@ -122,7 +113,7 @@ namespace UnityEngine
 			foreach (GameObject go in EngineHost.s_listScene.ToArray())
 			{
 				Rigidbody body = go.GetComponent<Rigidbody>();
-				if (body == null || body.isKinematic || body.mv_bDestroyPending || !EngineHost.mf_IsActiveInScene(go) || EngineHost.mf_IsDying(go))
+				if (body == null || body.mv_bDestroyPending || !EngineHost.mf_IsActiveInScene(go) || EngineHost.mf_IsDying(go))
 					continue;
 				bool bRoot = true;
 				for (Transform t = go.transform.parent; t != null && bRoot; t = t.parent)

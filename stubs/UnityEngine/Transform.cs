@@ -54,7 +54,6 @@ namespace UnityEngine
 			set { mv_qLocalRotation = mv_parent == null ? value : Quaternion.Inverse(mv_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -71,10 +70,8 @@ namespace UnityEngine
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? rotation * translation : translation; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
 		/// <summary>Self: localRotation *= Euler; World: rotation = Euler * rotation.</summary>
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulerAngles);
@@ -101,31 +98,10 @@ namespace UnityEngine
 				return;
 			rotation = Quaternion.LookRotation(vec3Direction, Vector3.up);
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public int childCount { get { return mv_listChildren.Count; } }
 		public Transform GetChild(int index) { return mv_listChildren[index]; }
 
 		public Transform root { get { return mv_parent == null ? this : mv_parent.root; } }
-
-		/// <summary>A child by name; "a/b" goes down the path.</summary>
-		public Transform Find(string name)
-		{
-			Transform trans = this;
-			foreach (string strPart in name.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in trans.mv_listChildren)
-					if (child.name == strPart)
-					{
-						found = child;
-						break;
-					}
-				if (found == null)
-					return null;
-				trans = found;
-			}
-			return trans;
-		}
 	}
 }

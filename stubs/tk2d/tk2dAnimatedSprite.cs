@@ -10,16 +10,12 @@ public class tk2dAnimatedSprite : tk2dSprite
 	public delegate void AnimationEventDelegate(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum);
 	public AnimationEventDelegate animationEventDelegate;
 
-	public delegate void AnimationCompleteDelegate(tk2dAnimatedSprite sprite, int clipId);
-	public AnimationCompleteDelegate animationCompleteDelegate;
-
 	tk2dSpriteAnimationClip mv_CurrentClip;
 	bool mv_bPlaying;
 	float mv_fClipFrames;	// playback position in frames since the clip started
 	int mv_iNextFrame;		// next frame (counted since the start, not wrapped) whose event is due
 	int mv_iGeneration;		// counts Play and Stop calls, so an event handler that plays or stops ends the current pass
 
-	public bool Playing { get { return mv_bPlaying; } }
 	public tk2dSpriteAnimationClip CurrentClip { get { return mv_CurrentClip; } }
 
 	void Start()
@@ -63,11 +59,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 		mv_CurrentClip = null;
 	}
 
-	public bool IsPlaying(string name)
-	{
-		return mv_bPlaying && mv_CurrentClip != null && mv_CurrentClip.name == name;
-	}
-
 	int mf_GetClipIdByName(string name)
 	{
 		if (clips == null)
@@ -104,11 +95,9 @@ public class tk2dAnimatedSprite : tk2dSprite
 		}
 
 		if (bOnce) {
-			// Stays on the last frame once its time is over, then reports completion.
+			// Stays on the last frame once its time is over.
 			if (iReached >= iFrameCount) {
 				mv_bPlaying = false;
-				if (animationCompleteDelegate != null)
-					animationCompleteDelegate(this, clipId);
 			}
 		}
 		else {
