@@ -106,7 +106,7 @@ public class FingerTests : GameTest
 		GestureStateTracker tracker = gameobj.AddComponent<GestureStateTracker>();
 		Assert.Same(recognizer, tracker.gesture);
 		FieldInfo field = typeof(GestureRecognizer).GetField("OnStateChanged", BindingFlags.NonPublic | BindingFlags.Instance);
-		Func<bool> bListening = () => field.GetValue(recognizer) is Delegate handler && handler.GetInvocationList().Any(d => d.Target == tracker);
+		Func<bool> bListening = () => field.GetValue(recognizer) is Delegate handler && handler.GetInvocationList().Any(d => d.Target == (object)tracker);
 		Assert.True(bListening());
 		tracker.enabled = false;
 		Assert.False(bListening());
