@@ -21,7 +21,16 @@ public static class Program
 
 		string strLine;
 		while (!EngineHost.bQuit && (strLine = Console.ReadLine()) != null)
-			Console.Write(mf_Run(strLine));
+		{
+			try
+			{
+				Console.Write(mf_Run(strLine));
+			}
+			catch (Exception exception)
+			{
+				Console.WriteLine("cannot run " + strLine + ": " + exception.Message.ReplaceLineEndings(" "));
+			}
+		}
 		if (!EngineHost.bQuit)
 			Console.Write(mf_Run("quit"));
 		return 0;
