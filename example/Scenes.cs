@@ -204,7 +204,6 @@ public static class Scenes
 		for (int i = 0; i < 7; ++i)
 		{
 			GameObject gameobjCloud = mf_Object("Cloud" + i, null, new Vector3(-15f + 5f * i, 3f + 0.2f * i, 4f));
-			gameobjCloud.transform.Rotate(0f, 180f, 0f);	// turned: the negative speeds carry it right, to the wrap edge
 			gameobjCloud.AddComponent<Renderer>();
 			cloudSpawner.listOfClouds[i] = gameobjCloud.AddComponent<tk2dSprite>();
 		}
@@ -488,7 +487,7 @@ public static class Scenes
 		mf_Body(gameobj, 1f, false).velocity = new Vector3(-8f, -2.7f, 0f);
 		Bomb bomb = gameobj.AddComponent<Bomb>();
 		bomb.bombEffect = mf_Object("BombEffect", "ExplosionAreaOfEffect", Vector3.zero, gameobj);
-		mf_Sprite(bomb.bombEffect, mf_Clip("Explode", false, "ExplodeFrame0", "ExplodeFrame2", "ExplodeFrame3", "ExplodeFrame4", "ExplodeFrame5", "ExplodeFrame6", "ExplosionDissipates", "ExplosionEnded"),
+		mf_Sprite(bomb.bombEffect, mf_Clip("Explode", false, "ExplodeFrame0", "ExplodeFrame1", "ExplodeFrame2", "ExplodeFrame3", "ExplodeFrame4", "ExplodeFrame5", "ExplodeFrame6", "ExplosionDissipates", "ExplosionEnded"),
 			mf_Clip("ShieldExplosion", false, "", "", "ShieldExplosionCompleted"));
 		mf_Sphere(bomb.bombEffect, 0f);
 		mf_Audio(bomb.bombEffect, "Explosion", 1f);

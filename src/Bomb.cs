@@ -38,14 +38,14 @@ public class Bomb : EnemyWeapon {
 		sprite.animationEventDelegate -= BombAnimationEventTrigger;
 	}
 	/// <summary>
-	/// Grows the blast collider radius frame by frame from 0.15 to 1, then drops it to 0 when the
+	/// Grows the blast collider radius frame by frame from 0 to 1, then drops it to 0 when the
 	/// explosion dissipates.
 	/// </summary>
 	void BombAnimationEventTrigger(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum) {
 		if (frame.eventInfo == "ExplodeFrame0"){
 			myCollider.radius=0f;
 		}
-		if (frame.eventInfo == "ExplodeFrame0"){
+		if (frame.eventInfo == "ExplodeFrame1"){
 			myCollider.radius=0.15f;
 		}
 		if (frame.eventInfo == "ExplodeFrame2"){

@@ -114,7 +114,7 @@ public class CameraUtilities : MonoBehaviour {
 
 				if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor) 
 				{
-						if (Input.GetKey(KeyCode.Escape)) 
+						if (Input.GetKeyDown(KeyCode.Escape)) 
 						{
 								// Both effects are cleared and the time scale is reset to 1 before
 								// leaving, so a paused or slowed scene does not carry over.

@@ -13,7 +13,7 @@ public class CloudSpawner : MonoBehaviour {
 		// Seven clouds are fixed here and in Update, so both arrays need at least seven entries.
 		for(int i=0; i<7; ++i)
 		{
-			mv_CloudSpeed[i]=-0.005f;
+			mv_CloudSpeed[i]=0.005f;
 		}
 	}
 	
@@ -26,8 +26,8 @@ public class CloudSpawner : MonoBehaviour {
 			if(listOfClouds[i].transform.position.x >= 18.95952f){
 				mf_ResetParamCloud(i);
 			}
-			// Speeds are negative, so Translate moves along negative local x, and the speed is per
-			// frame, not scaled by time.
+			// Speeds are positive, so Translate moves along local x toward that edge, and the speed is
+			// per frame, not scaled by time.
 			listOfClouds[i].transform.Translate(mv_CloudSpeed[i], 0, 0);
 		}
 	}
@@ -41,7 +41,7 @@ public class CloudSpawner : MonoBehaviour {
 		// Width and height share one random factor, so clouds keep their shape, while z stays at
 		// 0.1.
 		float fRandScale = Random.Range(0.1f, 0.4f);
-		mv_CloudSpeed[iCloudID] = -Random.Range(0.007f, 0.015f);
+		mv_CloudSpeed[iCloudID] = Random.Range(0.007f, 0.015f);
 		
 		vec3Scale.x = fRandScale;
 		vec3Scale.y = fRandScale;

@@ -205,7 +205,7 @@ public class EnemyScript : MonoBehaviour {
 
     private void UpdateDirectionValue()
     {
-        if (mv_CurrentState != EnemyStates.Dead)
+        if (mv_CurrentState != EnemyStates.Dead && mv_transAllPathNodes != null)
         {
             if (iWaypointIncrement > 0)
             {
@@ -266,7 +266,7 @@ public class EnemyScript : MonoBehaviour {
 		bResult = ChangeEnemyState(newState);
 
 		// Durations below epsilon make the change permanent; otherwise the enemy reverts to
-		// Walking after the delay.
+		// Walking after the delay, unless it is dead by then.
 		if (bResult && fGivenTime >= fEpsilon)
 			StartCoroutine(PushBackChangeState(EnemyStates.Walking, fGivenTime));
 
@@ -276,7 +276,8 @@ public class EnemyScript : MonoBehaviour {
 	private IEnumerator PushBackChangeState(EnemyStates state, float fGivenTime)
 	{
 		yield return new WaitForSeconds(fGivenTime);
-		ChangeEnemyState(state);
+		if (mv_CurrentState != EnemyStates.Dead)
+			ChangeEnemyState(state);
         UpdateDirectionValue();
 
 	}
@@ -563,12 +564,17 @@ public class EnemyScript : MonoBehaviour {
     public bool DealDamage(int iDamageDealt, arrow.ArrowDamageEffect arrowDamageType, bool bTransfersEffect, arrow hittingArrow = null)
 	{
 		iHitPoints -= iDamageDealt;
-        mv_LastArrowEffectType = arrowDamageType;
+        // Only an arrow's own hit is passed on, so a passed-on hit does not bounce back.
+        if (hittingArrow != null)
+            mv_LastArrowEffectType = arrowDamageType;
 
 		if (bTransfersEffect)
 		{
-			damageEffect.active = true;
-			damageEffect.GetComponent<tk2dAnimatedSprite>().Play(GetDamageEffectStringFromDamageType(arrowDamageType));
+			if (damageEffect != null)
+			{
+				damageEffect.active = true;
+				damageEffect.GetComponent<tk2dAnimatedSprite>().Play(GetDamageEffectStringFromDamageType(arrowDamageType));
+			}
 			StartCoroutine(EndEffectDuration());
 		}
 
@@ -606,11 +612,13 @@ public class EnemyScript : MonoBehaviour {
 	private IEnumerator EndEffectDuration()
 	{
 		yield return new WaitForSeconds(fDamageEffectDuration);
-		damageEffect.active = false;
-        // Electric hits chain: each affected enemy passes one electric damage to its nearest
-        // tagged neighbour when its effect ends.
+		if (damageEffect != null)
+			damageEffect.active = false;
+        // An electric arrow's hit passes one electric damage to the nearest tagged neighbour
+        // when its effect ends, once.
         if (mv_LastArrowEffectType == arrow.ArrowDamageEffect.ElectricDamage)
         {
+            mv_LastArrowEffectType = arrow.ArrowDamageEffect.StandardDamage;
             mf_TransferEffectToEnemy();
         }
 

@@ -114,15 +114,14 @@ public class GameData : MonoBehaviour {
 
 				int iTotalScore = iValue;
 				
-				if(iTotalScore > 0) {
+				// The server total is taken only if it beats the local one.
+				if(iTotalScore > mv_iTotalKills) {
 					
 					if(mv_GameManager != null) {
-						// The server kills value is added to the local total, not compared with
-						// it, and the sum is saved.
-						mv_GameManager.mf_UpdateScores(0, iTotalScore + mv_iTotalKills);
+						mv_GameManager.mf_UpdateScores(0, iTotalScore);
 					}
 					
-					mf_SaveTotalKills(iTotalScore + mv_iTotalKills);
+					mf_SaveTotalKills(iTotalScore);
 				}
 			}
 		}

@@ -384,6 +384,8 @@ public class arrow : MonoBehaviour {
 		yield return new WaitForSeconds(fWaitSecondsProximityHitTarget);
 		if (iCanHitNumberOfEnemies == 0) {
 			TriggerArrowExplosionAnimation();
+			if (bUsingWaypointPath)
+				Destroy(gameobjectPath);
 			Destroy(gameObject);
 		}
 	}
@@ -399,6 +401,8 @@ public class arrow : MonoBehaviour {
 		}
 		
 		TriggerArrowExplosionAnimation();
+		if (bUsingWaypointPath)
+			Destroy(gameobjectPath);
 		Destroy(gameObject);
 	}
 

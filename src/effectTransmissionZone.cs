@@ -8,7 +8,7 @@ public class effectTransmissionZone : MonoBehaviour {
 	/// Only solid enemy colliders count, so enemy trigger zones do not set off transmission.
 	/// </summary>
 	void OnTriggerEnter(Collider other){
-		if (other.gameObject.CompareTag("Enemy") && !other.gameObject.GetComponent<Collider>().isTrigger){
+		if (other.gameObject.CompareTag("Enemy") && !other.isTrigger){
 			AssociatedArrow.EnemyInsideTransmissionEffectZone(other.gameObject);
 		}
 	}

@@ -201,8 +201,11 @@ public class ArrowTests : GameTest
 		RunSeconds(0.52f);
 		Assert.True(Vector3.Distance(mf_Named("ElectricArc(Clone)").transform.position, (vec3Bull + vec3Bird) / 2f) < 0.01f);
 		Assert.True(mf_Dead(bull) && bird.damageEffect.activeSelf);
+		int iBullHitPoints = bull.iHitPoints;
 		RunSeconds(0.5f);
 		Assert.True(mf_Dead(bird));
+		RunSeconds(0.5f);
+		Assert.Equal(iBullHitPoints, bull.iHitPoints);	// the bird does not pass it back
 	}
 
 	[Fact]

@@ -245,6 +245,19 @@ public class EnemyTests : GameTest
 		enemy.animationComponent.Play("Teleport");
 		EngineHost.RunSeconds(0.12f);
 		Assert.Equal(transTarget.position.x, enemy.transform.position.x, 0);
+		// A timed state does not bring back an enemy killed before it ends.
+		enemy.ChangeStateForGivenTime(EnemyStates.Running, 0.2f);
+		enemy.mf_HandleEnemyDeath();
+		EngineHost.RunSeconds(0.3f);
+		Assert.Equal(EnemyStates.Dead, enemy.mf_GetEnemyState());
+		// Without a path or a damage effect, speeds and effect hits still work.
+		prefab.gameobjectPath = null;
+		prefab.damageEffect = null;
+		enemy = mf_Spawn<EnemyScript>("GangsterRabbit", 6f);
+		enemy.ModulateSpeed(1f, 0.2f);
+		enemy.DealDamage(3, arrow.ArrowDamageEffect.FireDamage, true);
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(EnemyStates.Dead, enemy.mf_GetEnemyState());
 	}
 
 	[Fact]
@@ -257,7 +270,7 @@ public class EnemyTests : GameTest
 		Assert.Null(bomb.bombEffect.transform.parent);
 		Assert.True(bomb.bombEffect.audio.isPlaying);
 		SphereCollider sphere = bomb.bombEffect.GetComponent<SphereCollider>();
-		Assert.True(mf_Shake(27) > 1f);
+		Assert.True(mf_Shake(32) > 1f);
 		Assert.Equal(1f, sphere.radius);
 		Assert.Equal(EnemyStates.Dead, mouse.mf_GetEnemyState());
 		EngineHost.RunFrames(13);

@@ -69,7 +69,11 @@ public class MenuTests : GameTest
 
 		GameObject gameobjInventory = mf_Named("Inventory");
 		Time.timeScale = 0.5f;
-		Program.mf_Run("key escape");
+		// Held for frames, Escape goes back to the menu once and does not quit there.
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.RunFrames(3);
+		EngineHost.SetKey(KeyCode.Escape, false);
+		Assert.False(EngineHost.bQuit);
 		Assert.Equal("MenuTest", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(gameData.mf_StateOfCamera());
@@ -131,7 +135,7 @@ public class MenuTests : GameTest
 		Program.mf_Run("report 1 BEST_SCORE_LEADERBOARD_ID 9");
 		Program.mf_Run("report 1 TOTAL_KILLS_LEADERBOARD_ID 4");
 		Assert.Equal(9, mf_Kept("mv_iReportedBestScore"));
-		Assert.Equal(7, mf_Kept("mv_iReportedTotalKills"));
+		Assert.Equal(4, mf_Kept("mv_iReportedTotalKills"));
 		Assert.Contains("FlurryAds: ad fetch", mf_Log(() =>
 		{
 			gameData.SendMessage("FailedToReceiveAdBanner", "no ad");
@@ -141,7 +145,7 @@ public class MenuTests : GameTest
 		mf_Start("MenuTest");
 		gameData = mf_Find<GameData>("GameData");
 		Assert.Equal(9, gameData.mf_GetBestScore());
-		Assert.Equal(7, gameData.mv_iTotalKills);
+		Assert.Equal(4, gameData.mv_iTotalKills);
 		Assert.Equal(2, gameData.mf_GetNumberOfBatteries());
 	}
 

@@ -145,6 +145,7 @@ namespace UnityEngine
 			}
 			if (s_bQuitPending)
 				mf_Quit();
+			Input.s_setKeysLastFrame = new HashSet<KeyCode>(Input.s_setKeys);
 			s_bInFrame = false;
 		}
 

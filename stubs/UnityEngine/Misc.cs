@@ -22,8 +22,10 @@ namespace UnityEngine
 		internal static bool s_bFinger;
 		internal static Vector2 s_vec2Finger;
 		internal static HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> s_setKeysLastFrame = new HashSet<KeyCode>();
 
 		public static bool GetKey(KeyCode key) { return s_setKeys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_setKeys.Contains(key) && !s_setKeysLastFrame.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_bFinger; }
 		public static Vector3 mousePosition { get { return s_vec2Finger; } }
 
@@ -32,6 +34,7 @@ namespace UnityEngine
 			s_bFinger = false;
 			s_vec2Finger = Vector2.zero;
 			s_setKeys.Clear();
+			s_setKeysLastFrame.Clear();
 		}
 	}
 
