@@ -262,8 +262,7 @@ public class EnemyScript : MonoBehaviour {
 
 	public bool ChangeStateForGivenTime(EnemyStates newState, float fGivenTime)
 	{
-		bool bResult = false;
-		bResult = ChangeEnemyState(newState);
+		bool bResult = ChangeEnemyState(newState);
 
 		// Durations below epsilon make the change permanent; otherwise the enemy reverts to
 		// Walking after the delay, unless it is dead by then.
@@ -426,7 +425,7 @@ public class EnemyScript : MonoBehaviour {
 					iCurrentNodeID = 2;
 				else
 					iCurrentNodeID = mv_transAllPathNodes.Length - 2;
-                ((GameObject)animationComponent.gameObject).transform.Rotate(0, 180, 0);
+                animationComponent.gameObject.transform.Rotate(0, 180, 0);
 				direction *= (-1);
 			}
 		}
@@ -655,8 +654,7 @@ public class EnemyScript : MonoBehaviour {
 		
 		foreach (GameObject gameobjectCandidate in gameobjCandidates)
 		{
-			Vector3 dif = gameobjectCandidate.transform.position;
-			float fDistanceSqr = (dif - transform.position).sqrMagnitude;
+			float fDistanceSqr = (gameobjectCandidate.transform.position - transform.position).sqrMagnitude;
 			
 			if (fDistanceSqr < fClosestDistance && gameobjectCandidate != this.gameObject)
 			{
@@ -691,9 +689,7 @@ public class EnemyScript : MonoBehaviour {
 			Vector3 midPosition = (enemy.transform.position + transform.position) * 0.5f;
 			float fAngle = Vector3.Angle(Vector3.right, enemy.transform.position - transform.position);
 
-			GameObject effect = (GameObject)Instantiate(	transferGameObject, 
-			                                            midPosition, 
-			                                            Quaternion.AngleAxis(fAngle + 90, Vector3.forward));
+			Instantiate(transferGameObject, midPosition, Quaternion.AngleAxis(fAngle + 90, Vector3.forward));
 
 		}
 	}

@@ -49,7 +49,6 @@ public class InventoryMenu : MonoBehaviour {
 
     private GameObject FindGameObjectCollidingWithRay(Vector2 vec2Pos)
     {
-        Vector3 actualWorldPosFingerTouch = Camera.main.ScreenToWorldPoint(new Vector3(vec2Pos.x, vec2Pos.y, 0.0f));
         rayWorldPositionFingerTouch = Camera.main.ScreenPointToRay(new Vector3(vec2Pos.x, vec2Pos.y, 0.0f));
         hit = new RaycastHit();
         // Returns the nearest collider under the finger, or null when nothing is hit.

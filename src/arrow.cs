@@ -120,11 +120,11 @@ public class arrow : MonoBehaviour {
 		if (bUsingWaypointPath) {
 			centerofMass.rigidbody.useGravity =false;
 			dragPart.rigidbody.useGravity = false;
-			centerofMass.rigidbody.velocity = new Vector3 (0, 0, 0);
-			dragPart.rigidbody.velocity = new Vector3 (0, 0, 0);
+			centerofMass.rigidbody.velocity = Vector3.zero;
+			dragPart.rigidbody.velocity = Vector3.zero;
 
 			rigidbody.useGravity = false;
-			rigidbody.velocity = new Vector3(0,0,0);
+			rigidbody.velocity = Vector3.zero;
 			transform.Translate(1*Time.deltaTime * mv_fMovementSpeed, 0,0);
 
 			// A node counts as reached within squared distance 0.3, about 0.55 units, so the speed
@@ -166,11 +166,11 @@ public class arrow : MonoBehaviour {
 			else {
 				centerofMass.rigidbody.useGravity =false;
 				dragPart.rigidbody.useGravity = false;
-				centerofMass.rigidbody.velocity = new Vector3 (0, 0, 0);
-				dragPart.rigidbody.velocity = new Vector3 (0, 0, 0);
+				centerofMass.rigidbody.velocity = Vector3.zero;
+				dragPart.rigidbody.velocity = Vector3.zero;
 				
 				rigidbody.useGravity = false;
-				rigidbody.velocity = new Vector3(0,0,0);
+				rigidbody.velocity = Vector3.zero;
 				transform.Translate(1*Time.deltaTime * mv_fMovementSpeed, 0,0);
 				// Z is forced to 0 so the arrow turns only in the 2D plane; the -90 turn maps the
 				// forward axis to the sprite's x axis.
@@ -229,7 +229,7 @@ public class arrow : MonoBehaviour {
 		float fAngle = Vector3.Angle(Vector3.right, enemy.transform.position - transform.position);
 		// The transmission effect sits midway between arrow and enemy, rotated to face the enemy.
 		if (transferGameObject != null) {
-			GameObject newTransmissionEffect = (GameObject)Instantiate(transferGameObject,location,Quaternion.AngleAxis(fAngle+90f,Vector3.forward));
+			Instantiate(transferGameObject,location,Quaternion.AngleAxis(fAngle+90f,Vector3.forward));
 		}
 
 		if (bEffectWasDealt) {
