@@ -3,7 +3,7 @@ using System.Collections;
 
 public class BonusText : MonoBehaviour
 {
-	private float mf_TimeToLive = 0.7f;
+	private float mv_fTimeToLive = 0.7f;
 	
 	// Use this for initialization
 	public void mf_Activate()
@@ -29,7 +29,7 @@ public class BonusText : MonoBehaviour
 	/// </summary>
 	IEnumerator mf_KillAfterSeconds()
 	{
-		yield return new WaitForSeconds(mf_TimeToLive);
+		yield return new WaitForSeconds(mv_fTimeToLive);
 		Destroy(gameObject);
 	}
 }

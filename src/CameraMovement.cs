@@ -13,11 +13,11 @@ public class CameraMovement : MonoBehaviour {
 	
 	private float mv_fTotalTime = 0;
 	
-	private Vector3 mv_vec3Direction = new Vector3(0.0f, 1.0f, 0.0f);
+	private Vector3 mv_vec3CurrentPosition = new Vector3(0.0f, 1.0f, 0.0f);
 	
 	private Vector3 mv_vec3MovementDestinationPosition = new Vector3(0.0f, 0.0f, 0.0f);
 	
-	private float mf_TimeSpanAnimation = 1.0f;
+	private float mv_fTimeSpanAnimation = 1.0f;
 	
 	
 	// Use this for initialization
@@ -33,17 +33,17 @@ public class CameraMovement : MonoBehaviour {
 			if(mv_bStartMovement)
 			{
 				// Only x is eased. y and z stay as captured when the transition began.
-				mv_vec3Direction.x = EaseOutBack(mv_fTotalTime, mv_vec3PositionStart.x, (mv_vec3PositionFinish - mv_vec3PositionStart).x, mf_TimeSpanAnimation, 1.70158f);
+				mv_vec3CurrentPosition.x = EaseOutBack(mv_fTotalTime, mv_vec3PositionStart.x, (mv_vec3PositionFinish - mv_vec3PositionStart).x, mv_fTimeSpanAnimation, 1.70158f);
 			}
 			else if(mv_bStartReverseMovement)
 			{
-				mv_vec3Direction.x = EaseOutBack(mv_fTotalTime, mv_vec3PositionFinish.x, (mv_vec3PositionStart - mv_vec3PositionFinish).x, mf_TimeSpanAnimation, 1.70158f);
+				mv_vec3CurrentPosition.x = EaseOutBack(mv_fTotalTime, mv_vec3PositionFinish.x, (mv_vec3PositionStart - mv_vec3PositionFinish).x, mv_fTimeSpanAnimation, 1.70158f);
 			}
-			transform.position = mv_vec3Direction;
+			transform.position = mv_vec3CurrentPosition;
 			// Time advances after positioning, so the first frame places the camera exactly at the
 			// starting x of the transition.
 			mv_fTotalTime += Time.deltaTime;
-			if(mv_fTotalTime >= mf_TimeSpanAnimation)
+			if(mv_fTotalTime >= mv_fTimeSpanAnimation)
 			{
 				mv_bStartMovement = false;
 				mv_bStartReverseMovement = false;
@@ -57,7 +57,7 @@ public class CameraMovement : MonoBehaviour {
 		mv_bStartMovement = true;
 		mv_bStartReverseMovement = false;
 		gameObject.SetActive(true);
-		mv_vec3Direction = this.transform.position;
+		mv_vec3CurrentPosition = this.transform.position;
 		mv_vec3MovementDestinationPosition = mv_vec3PositionFinish;
 	}
 	
@@ -67,7 +67,7 @@ public class CameraMovement : MonoBehaviour {
 		mv_bStartMovement = false;
 		mv_bStartReverseMovement = true;
 		gameObject.SetActive(true);
-		mv_vec3Direction = this.transform.position;
+		mv_vec3CurrentPosition = this.transform.position;
 		mv_vec3MovementDestinationPosition = mv_vec3PositionStart;
 	}
 	
@@ -81,9 +81,7 @@ public class CameraMovement : MonoBehaviour {
 	}
 	
 	float EaseInBack (float t, float b , float c, float d, float s ) {
-        float x = c;
-		float y = t / d;
-	    t = y;
-	    return x*t*t*((s+1)*t - s) + b;
+		t = t / d;
+	    return c*t*t*((s+1)*t - s) + b;
 	}
 }

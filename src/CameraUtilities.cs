@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraUtilities : MonoBehaviour {
 
-		private Vector3 mf_StartScenePosition; 
+		private Vector3 mv_vec3StartScenePosition; 
 	
 		private Vector3 originPosition;
 		private Quaternion originRotation;
@@ -30,7 +30,7 @@ public class CameraUtilities : MonoBehaviour {
 			shake_decay = 0f;
 
 			// This is the position at scene start. Shake and push use originPosition instead.
-			mf_StartScenePosition = this.transform.position; 
+			mv_vec3StartScenePosition = this.transform.position; 
 
 				FlurryAgent.onStartSession ();
 				VungleAds.StartVungleAds();
@@ -142,8 +142,7 @@ public class CameraUtilities : MonoBehaviour {
 
 														if(GameDataStorage.mf_StateOfCamera())
 														{
-																Vector3 temp = new Vector3(0f,0f,0f);
-																temp = Camera.main.transform.position;
+																Vector3 temp = Camera.main.transform.position;
 																// When the camera is marked as swapped, negating z
 																// and turning 180 degrees about world y mirror it
 																// back to its normal side.

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class Explosions : MonoBehaviour {
 
-	tk2dAnimatedSprite Shooter2dSpriteScript; // 2D sprite script
+	tk2dAnimatedSprite animationComponent; // 2D sprite script
 
 	// Use this for initialization
 	void Start () {
-		Shooter2dSpriteScript = GetComponent<tk2dAnimatedSprite>();
-		Shooter2dSpriteScript.animationEventDelegate += ExplosionEvenHandler;
+		animationComponent = GetComponent<tk2dAnimatedSprite>();
+		animationComponent.animationEventDelegate += ExplosionEvenHandler;
 
 	}
 	
@@ -24,7 +24,7 @@ public class Explosions : MonoBehaviour {
 		{
 			// Unsubscribes before destroying so the sprite holds no handler for the destroyed
 			// object.
-			Shooter2dSpriteScript.animationEventDelegate -= ExplosionEvenHandler;
+			animationComponent.animationEventDelegate -= ExplosionEvenHandler;
 
 			Destroy(this.gameObject);
 		}

@@ -9,12 +9,12 @@ public class GUIMovement : MonoBehaviour {
 
 	public Vector3 mv_vec3PositionStart = new Vector3(0,-13,0); 
 	public Vector3 mv_vec3PositionFinish = new Vector3(0,0,0);
-	Vector3 mv_vec3Direction = new Vector3(0,1,0);
+	Vector3 mv_vec3CurrentPosition = new Vector3(0,1,0);
 
 	bool mv_bStartMovement = false;
 
 	float mv_fTotalTime = 0.0f;
-	float mf_TimeSpanAnimation = 1;
+	float mv_fTimeSpanAnimation = 1;
 	public bool bGameOverScreen = false;
 	bool mv_bDisplayAdAtEnd = false;
 
@@ -30,20 +30,20 @@ public class GUIMovement : MonoBehaviour {
 		{
 			// Only y is eased; x and z come from the position captured in mf_Activate. At t = 0
 			// this gives the start y, at t = d the finish y, overshooting past it in between.
-			mv_vec3Direction.y = EaseOutBack(mv_fTotalTime, mv_vec3PositionStart.y, (mv_vec3PositionFinish - mv_vec3PositionStart).y, mf_TimeSpanAnimation , 1.70158f);
+			mv_vec3CurrentPosition.y = EaseOutBack(mv_fTotalTime, mv_vec3PositionStart.y, (mv_vec3PositionFinish - mv_vec3PositionStart).y, mv_fTimeSpanAnimation , 1.70158f);
 
-			transform.position = mv_vec3Direction;
+			transform.position = mv_vec3CurrentPosition;
 			mv_fTotalTime += Time.deltaTime;
 			// The overshoot can leave the object off target, so it is snapped to the exact finish
 			// once the time span is reached.
-			if(mv_fTotalTime >= mf_TimeSpanAnimation )
+			if(mv_fTotalTime >= mv_fTimeSpanAnimation )
 			{
 
 				mv_bStartMovement = false;
 				transform.position = mv_vec3PositionFinish;
 				if(bGameOverScreen)
 				{
-					GetComponent<GUIUpdateScore>().mv_MenuInPosition();
+					GetComponent<GUIUpdateScore>().mf_MenuInPosition();
 
 					if(mv_bDisplayAdAtEnd)
 					{
@@ -66,21 +66,21 @@ public class GUIMovement : MonoBehaviour {
 
 	}
 	
-	public void mf_Activate(float iPositionStartY = -10.8f, float iPositionFinishY = 2.2f, bool fDisplayAdsAtEnd = false)
+	public void mf_Activate(float fPositionStartY = -10.8f, float fPositionFinishY = 2.2f, bool bDisplayAdsAtEnd = false)
 
 	{
-		mv_bDisplayAdAtEnd = fDisplayAdsAtEnd;
+		mv_bDisplayAdAtEnd = bDisplayAdsAtEnd;
 		// Keeps the current depth so the panel ends in the same layer it started in.
 		mv_vec3PositionFinish.z = transform.position.z;
-		mv_vec3PositionStart.y = iPositionStartY;
-		mv_vec3PositionFinish.y = iPositionFinishY;
+		mv_vec3PositionStart.y = fPositionStartY;
+		mv_vec3PositionFinish.y = fPositionFinishY;
 		mv_fTotalTime = 0;
 		mv_bStartMovement = true;
 		gameObject.SetActive(true);
 		
 		
 		// Only y is written each frame, so x and z are taken from the current position here.
-		mv_vec3Direction = transform.position;
+		mv_vec3CurrentPosition = transform.position;
 		
 		transform.position = mv_vec3PositionStart;
 		
@@ -90,19 +90,17 @@ public class GUIMovement : MonoBehaviour {
 
 	float EaseOutBack(float t, float b, float c, float d, float s) 
 	{
-	  	// Shifts t so that t = d maps to x = 0 and the result is b + c; s sets how far it
+	  	// Shifts t so that t = d maps to 0 and the result is b + c; s sets how far it
 	  	// overshoots.
-	  	float x = t = t / d - 1;
-        return c * (x * t * ((s + 1) * t + s) + 1) + b;
+	  	t = t / d - 1;
+        return c * (t * t * ((s + 1) * t + s) + 1) + b;
 	
 	}
 	
 	float EaseInBack(float t, float b, float c, float d, float s) 
 	{
-	  float x = c;
-      float y = t / d;
-      t = y;
-      return x * y * t * ((s + 1) * t - s) + b;
+	  t = t / d;
+      return c * t * t * ((s + 1) * t - s) + b;
 	
 	}
 }

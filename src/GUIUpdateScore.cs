@@ -21,7 +21,7 @@ public class GUIUpdateScore : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		mv_globGameManager = (GameManager)GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
+		mv_globGameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
 	}
 	
 	// Update is called once per frame
@@ -29,11 +29,11 @@ public class GUIUpdateScore : MonoBehaviour {
 
 	}
 
-	public void mv_MenuInPosition()
+	public void mf_MenuInPosition()
 	{	
 		mv_bMenuInPositionStartUpdate = true;
 		mv_iCurrentValue = 0;
-		mv_iValueToUpdateTo = (int)mv_globGameManager.mf_GetCurrentScore();
+		mv_iValueToUpdateTo = mv_globGameManager.mf_GetCurrentScore();
 		// Smaller waits for larger scores keep long counts short: under 10 waits 0.1 s per step,
 		// under 100 waits 0.05 s.
 		if(mv_iValueToUpdateTo < 10)
@@ -48,10 +48,10 @@ public class GUIUpdateScore : MonoBehaviour {
 		{
 			mv_fTimer = 0.0001f;
 		}
-		StartCoroutine("mv_IncrementScoreCounter");
+		StartCoroutine("mf_IncrementScoreCounter");
 	}
 
-		IEnumerator mv_IncrementScoreCounter()
+		IEnumerator mf_IncrementScoreCounter()
 	{
 		yield return new WaitForSeconds(mv_fTimer);
 		if(mv_bMenuInPositionStartUpdate)
@@ -72,7 +72,7 @@ public class GUIUpdateScore : MonoBehaviour {
 				
 				mv_GuiTextScoreToUpdate.text = mv_iCurrentValue.ToString();
 				// Each step restarts the coroutine by name, so one step runs per wait.
-				StartCoroutine("mv_IncrementScoreCounter");
+				StartCoroutine("mf_IncrementScoreCounter");
 			}
 			}
 		}

@@ -10,7 +10,7 @@ public class GameData : MonoBehaviour {
 	
 	public bool mv_bIsConnectedToGameServices = false;
 	
-	private int mv_bAlreadyConnectedOnce = 0;
+	private int mv_iAlreadyConnectedOnce = 0;
 	
 	private GameManager mv_GameManager; 
 	
@@ -32,7 +32,7 @@ public class GameData : MonoBehaviour {
  			}
 
  			mv_iNumberOfBatteries = PlayerPrefs.GetInt("NumberOfBatteries");
-	 		mv_bAlreadyConnectedOnce = PlayerPrefs.GetInt("FirstConnection");
+	 		mv_iAlreadyConnectedOnce = PlayerPrefs.GetInt("FirstConnection");
  			
  			mv_iBestScore = PlayerPrefs.GetInt("BestScore");
 			mv_iTotalKills = PlayerPrefs.GetInt("TotalKills");
@@ -81,15 +81,9 @@ public class GameData : MonoBehaviour {
 		// The report must read "result leaderboardId value" separated by spaces; fewer parts or
 		// non-numeric fields throw.
 		string[] arrayLeaderboardScoreReport = strResString.Split(delimiterChars);
-		int iTempResVal;
-		bool bRes;
-		string leaderboardID;
-		int iValue;
-		
-		iTempResVal = int.Parse(arrayLeaderboardScoreReport[0]);
-		bRes = iTempResVal == 0 ? false : true;
-		leaderboardID = arrayLeaderboardScoreReport[1];
-		iValue = int.Parse(arrayLeaderboardScoreReport[2]);
+		bool bRes = int.Parse(arrayLeaderboardScoreReport[0]) == 0 ? false : true;
+		string leaderboardID = arrayLeaderboardScoreReport[1];
+		int iValue = int.Parse(arrayLeaderboardScoreReport[2]);
 		LeaderboardScoreReport(bRes, leaderboardID, iValue);
 	}
 
@@ -99,29 +93,25 @@ public class GameData : MonoBehaviour {
 			
 			if(leaderboardID == "BEST_SCORE_LEADERBOARD_ID") {
 
-				int iTotalScore = iValue;
-				
 				// The best score is taken only if the server value beats the local one.
-				if(iTotalScore > mv_iBestScore) {
+				if(iValue > mv_iBestScore) {
 					if(mv_GameManager != null) {
-						mv_GameManager.mf_UpdateScores(iTotalScore, 0);
+						mv_GameManager.mf_UpdateScores(iValue, 0);
 					}
 					
-					mf_SaveBestScore(iTotalScore);
+					mf_SaveBestScore(iValue);
 				}
 				
 			} else if(leaderboardID == "TOTAL_KILLS_LEADERBOARD_ID") { 
 
-				int iTotalScore = iValue;
-				
 				// The server total is taken only if it beats the local one.
-				if(iTotalScore > mv_iTotalKills) {
+				if(iValue > mv_iTotalKills) {
 					
 					if(mv_GameManager != null) {
-						mv_GameManager.mf_UpdateScores(0, iTotalScore);
+						mv_GameManager.mf_UpdateScores(0, iValue);
 					}
 					
-					mf_SaveTotalKills(iTotalScore);
+					mf_SaveTotalKills(iValue);
 				}
 			}
 		}

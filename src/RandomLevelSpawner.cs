@@ -9,7 +9,7 @@ public class RandomLevelSpawner : MonoBehaviour {
 	/// </summary>
 	public float[] mv_fHeightValues = {0f,-2f,-4f};
 	private float[] mv_fCreepsSpeeds = {3f,4f,5f,6f};
-	private int[] mv_fNumberOfMonsterToChangeSpeeds = {0,1,2,1};
+	private int[] mv_iNumberOfMonsterToChangeSpeeds = {0,1,2,1};
 	private float[] mv_fSpawnInterval = {3f,2.8f,2.6f,2f};
 	private int iNumberOfMonsterSpawned = 0;
 	private int iIDMonsterSpawn = 0;
@@ -62,7 +62,7 @@ public class RandomLevelSpawner : MonoBehaviour {
 		}
 		
 		
-		if(iIDMonsterSpawn < (mv_fNumberOfMonsterToChangeSpeeds.Length-1)) iIDMonsterSpawn++;
+		if(iIDMonsterSpawn < (mv_iNumberOfMonsterToChangeSpeeds.Length-1)) iIDMonsterSpawn++;
 	
 		
 		iNumberOfMonsterSpawned++;

@@ -11,7 +11,7 @@ public class RandomLevelSpawnerMultipleEnemies : MonoBehaviour {
 	/// one per spawn in a phase.
 	/// </summary>
 	private float[] mv_fCreepsSpeeds = {3f,4f,4f,4f,4f,4f,5f,5f,5f,6f};
-	private int[] mv_fNumberOfMonsterToChangeSpeeds = {0,1,2,1};
+	private int[] mv_iNumberOfMonsterToChangeSpeeds = {0,1,2,1};
 	private float[] mv_fSpawnInterval = {3f,2.8f,2f,2f,2f,2f,2.6f,2f,2f,2f};
 	private int iNumberOfMonsterSpawned = 0;
 	private int iNumberOfMonsterSpawnedCurrentPhase = 0;
@@ -201,7 +201,7 @@ public class RandomLevelSpawnerMultipleEnemies : MonoBehaviour {
 		}
 		
 		
-		if(iIDMonsterSpawn < (mv_fNumberOfMonsterToChangeSpeeds.Length-1)) iIDMonsterSpawn++;
+		if(iIDMonsterSpawn < (mv_iNumberOfMonsterToChangeSpeeds.Length-1)) iIDMonsterSpawn++;
 	
 		
 		iNumberOfMonsterSpawned++;
